@@ -107,7 +107,7 @@ namespace TechSupportToolkit
         }
         private string GetSystemUptime()
         {
-            TimeSpan ts = TimeSpan.FromMilliseconds(Environment.TickCount);
+            TimeSpan ts = TimeSpan.FromMilliseconds(Environment.TickCount64);
             return $"{(int)ts.TotalHours} hours, {ts.Minutes} minutes";
         }
 
@@ -180,7 +180,7 @@ namespace TechSupportToolkit
         {
             try
             {
-                Ping pingSender = new Ping();
+                using Ping pingSender = new Ping();
                 PingReply reply = pingSender.Send("8.8.8.8", 3000);
                 if (reply.Status == IPStatus.Success)
                     txtInternetStatus.Text = "Internet connection: Available";
@@ -212,7 +212,7 @@ namespace TechSupportToolkit
         {
             try
             {
-                ServiceController sc = new ServiceController("Spooler");
+                using ServiceController sc = new ServiceController("Spooler");
                 if (sc.Status != ServiceControllerStatus.Stopped)
                     sc.Stop();
                 sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(5));
@@ -352,6 +352,7 @@ namespace TechSupportToolkit
                 if (chkDisableSearchIndexing.IsChecked == true)
                 {
                     Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows Search", "SetupCompletedSuccessfully", 0, RegistryValueKind.DWord);
+                    Registry.SetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Services\WSearch", "Start", 4, RegistryValueKind.DWord);
                     using (var sc = new System.ServiceProcess.ServiceController("WSearch"))
                     {
                         if (sc.Status == System.ServiceProcess.ServiceControllerStatus.Running)

@@ -353,12 +353,12 @@ namespace TechSupportToolkit
                 {
                     Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows Search", "SetupCompletedSuccessfully", 0, RegistryValueKind.DWord);
                     Registry.SetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Services\WSearch", "Start", 4, RegistryValueKind.DWord);
-                    using (var sc = new System.ServiceProcess.ServiceController("WSearch"))
+                    using (var sc = new ServiceController("WSearch"))
                     {
-                        if (sc.Status == System.ServiceProcess.ServiceControllerStatus.Running)
+                        if (sc.Status == ServiceControllerStatus.Running)
                         {
                             sc.Stop();
-                            sc.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(10));
+                            sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(10));
                         }
                     }
                 }
